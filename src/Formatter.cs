@@ -33,9 +33,10 @@ namespace ValdaRix.Utilities
             List<string> others = new List<string>();
             for (int i = 1; i < parts.Length; i++)
             {
-                if (parts[i].Trim().Length > 0)
+                string part = parts[i].Trim();
+                if (part.Length > 0)
                 {
-                    others.Add(parts[i].Trim());
+                    others.Add(part);
                 }
             }
             string rest = String.Join(" ", others);
