@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ValdaRix.Config.Definitions;
 using ValdaRix.Viewer.Database;
 
 namespace ValdaRix.Viewer.Database.Example
@@ -14,7 +15,7 @@ namespace ValdaRix.Viewer.Database.Example
         {
             if (args.Length > 0)
             {
-                Util.SetRegString(@"HKEY_CURRENT_USER\Software\ValdaRix\Viewer", "DotNetConnectorDSN", args[0]);
+                Util.SetRegString(@"HKEY_CURRENT_USER\Software\ValdaRix\Viewer", OptionNames.iRecallDatabaseConnection.DotNetConnectorDSN, args[0]);
             }
             ViewerDB db = new ViewerDB();
             List<LocalExamInfo> studies = new List<LocalExamInfo>();

@@ -1,3 +1,4 @@
+using ValdaRix.Config.Definitions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,7 +20,7 @@ namespace ValdaRix.Viewer.Database.Tests
         /// </summary>
         public static ViewerDB Open()
         {
-            Util.SetRegString(Key, "DotNetConnectorDSN", DSN);
+            Util.SetRegString(Key, OptionNames.iRecallDatabaseConnection.DotNetConnectorDSN, DSN);
             return new ViewerDB();
         }
     }

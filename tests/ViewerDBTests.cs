@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DicomObjects;
+using ValdaRix.Config.Definitions;
 using Xunit;
 
 namespace ValdaRix.Viewer.Database.Tests
@@ -16,7 +17,7 @@ namespace ValdaRix.Viewer.Database.Tests
         public void OpenLoadsExclusionsAndNeedsTheDSN()
         {
             Assert.Equal(new[] { Database.ExcludedClass }, _db.ExcludedSOPClasses.ToArray());
-            Util.SetRegString(Database.Key, "DotNetConnectorDSN", "");
+            Util.SetRegString(Database.Key, OptionNames.iRecallDatabaseConnection.DotNetConnectorDSN, "");
             try
             {
                 Exception e = Assert.Throws<Exception>(() => new ViewerDB());
