@@ -519,7 +519,7 @@ namespace ValdaRix.Viewer.Database
                             {
                                 ColumnNameList.Add(dc.ColumnName);                                
                             }
-                            else if (table_name.CompareTo("series") == 0)
+                            else if (table_name.CompareTo(_seriesTableName) == 0)
                             {
                                 if (dc.ColumnName.CompareTo("ReferencedStudyComponent") == 0)
                                 {
@@ -678,7 +678,7 @@ namespace ValdaRix.Viewer.Database
         /// match wins. Where one name is a prefix of another, the one listed first is the one
         /// reported.
         /// </summary>
-        private string _expression1 = "TINYINT|SMALLINT|MEDIUMINT|INT|BIGINT|FLOAT|DOUBLE|DECIMAL|NUMERIC|DATE|DATETIME|TIMESTAMP|TIME|YEAR|CHAR|VARCHAR|TINYBLOB|TINYTEXT|BLOB|TEXT|MEDIUMBLOB|MEDIUMTEXT|LONGBLOB|LONGTEXT";
+        private string _expression1 = "TINYINT|SMALLINT|MEDIUMINT|INT|BIGINT|FLOAT|DOUBLE|DECIMAL|NUMERIC|DATETIME|DATE|TIMESTAMP|TIME|YEAR|CHAR|VARCHAR|TINYBLOB|TINYTEXT|BLOB|TEXT|MEDIUMBLOB|MEDIUMTEXT|LONGBLOB|LONGTEXT";
         private string _expression2 = "[0-9]+";
 
         public ColumnValidationInfo()
@@ -714,8 +714,8 @@ namespace ValdaRix.Viewer.Database
 
         /// <summary>
         /// Converts a type name and M into the maximum size used for validation. FLOAT(24) gives 4
-        /// and FLOAT(30) gives 8. VARCHAR(64) gives 64. CHAR(10) gives 1, because only VARCHAR uses
-        /// M. Any type with no entry, such as LONGTEXT, throws KeyNotFoundException.
+        /// and FLOAT(30) gives 8. VARCHAR(64) gives 64 and CHAR(10) gives 10. Any type with no
+        /// entry, such as LONGTEXT, throws KeyNotFoundException.
         /// </summary>
         public int GetFullSize(string DataTypeName, int M)
         {
@@ -727,7 +727,7 @@ namespace ValdaRix.Viewer.Database
                 }
                 return _DataSize["BIGFLOAT"];
             }
-            if (DataTypeName.ToUpper().CompareTo("VARCHAR") == 0)
+            if (DataTypeName.ToUpper().CompareTo("VARCHAR") == 0 || DataTypeName.ToUpper().CompareTo("CHAR") == 0)
             {
                 return M;
             }

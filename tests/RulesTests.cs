@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using ValdaRix.Config.Definitions;
 using Xunit;
 
 namespace ValdaRix.Viewer.Database.Tests
@@ -29,6 +31,10 @@ namespace ValdaRix.Viewer.Database.Tests
             Assert.Equal(11, info.GetSQLType("int(11) unsigned").M);
             Assert.Equal(4, info.GetFullSize("float", 24));
             Assert.Equal(8, info.GetFullSize("FLOAT", 30));
+            type = info.GetSQLType("datetime");
+            Assert.Equal(8, info.GetFullSize(type.Name, type.M));
+            type = info.GetSQLType("char(10)");
+            Assert.Equal(10, info.GetFullSize(type.Name, type.M));
             Assert.Throws<KeyNotFoundException>(() => info.GetFullSize(info.GetSQLType("longtext").Name, 0));
         }
 
@@ -41,6 +47,23 @@ namespace ValdaRix.Viewer.Database.Tests
             Assert.Equal(new[] { "Modality", "ReferencedStudyComponent", "SeriesDate", "SeriesDescription", "SeriesInstanceUID", "SeriesNumber", "SeriesTime" }, config.seriesNames);
             Assert.Equal(new[] { "SOPInstanceUID" }, config.imageTableKeys);
             Assert.Equal(64, config.GetColumnMaxLength("series", "SeriesDescription"));
+            Util.SetRegString(Database.Key, OptionNames.DICOMServer.SeriesTableName, "Series");
+            AppDomain next = AppDomain.CreateDomain("next", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                next.DoCallBack(ReadSeriesNames);
+                Assert.Equal(String.Join(",", config.seriesNames), next.GetData("seriesNames"));
+            }
+            finally
+            {
+                AppDomain.Unload(next);
+                Util.SetRegString(Database.Key, OptionNames.DICOMServer.SeriesTableName, "series");
+            }
+        }
+
+        private static void ReadSeriesNames()
+        {
+            AppDomain.CurrentDomain.SetData("seriesNames", String.Join(",", VDBConfigMgr.GetVDBConfigMgr().seriesNames));
         }
     }
 }
