@@ -137,14 +137,17 @@ namespace ValdaRix.Viewer.Database
             // The output list is emptied first, so on any failure the caller sees no partial
             // results from an earlier call.
             SeriesList.Clear();
+            if (SeriesUIDCollection.Count == 0)
+            {
+                return;
+            }
             try
             {
                 sql = "SELECT `SeriesNumber` as \"Series Number\",`SeriesDescription` as \"Series Description\"" +
                     ",`SeriesDate` as \"Series Date\",`SeriesTime` as \"Series Time\",`Modality`, `SeriesInstanceUID` from series " +
-                        " WHERE series.ReferencedStudyComponent = @StudyUID AND ";
+                        " WHERE series.ReferencedStudyComponent = @StudyUID AND (";
 
-                // With an empty collection no condition follows the trailing AND, so the statement
-                // ends in "AND ;" and fails to execute.
+                // The series conditions are grouped, so the study filter holds for each of them.
                 for (int i = 0; i < SeriesUIDCollection.Count; i++)
                 {
                     // Each series UID gets its own numbered parameter, so two UIDs produce
@@ -157,7 +160,7 @@ namespace ValdaRix.Viewer.Database
 
 
                 }
-                sql += ";";
+                sql += ");";
 
                 DbProviderFactory factory = DbProviderFactories.GetFactory(_providerName);
                 using (DbConnection conn = factory.CreateConnection())
