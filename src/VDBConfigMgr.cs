@@ -212,7 +212,6 @@ namespace ValdaRix.Viewer.Database
         /// </summary>
         public void InitializeValidationTable(string tablename, Dictionary<string, ColumnValidationInfo> validationTable)
         {
-            string table_name = tablename;
             ColumnValidationInfo va;
             DbProviderFactory factory = DbProviderFactories.GetFactory(_providerName);           
             DbConnection connection = factory.CreateConnection();            
@@ -220,7 +219,7 @@ namespace ValdaRix.Viewer.Database
             connection.Open();
             using (connection)
             {
-                string selectSQL = "DESCRIBE `" + EscapeIdentifier(table_name) + "`;";
+                string selectSQL = "DESCRIBE `" + EscapeIdentifier(tablename) + "`;";
                 DbCommand DBcmd = factory.CreateCommand();
                 DBcmd.CommandText = selectSQL;
                 DBcmd.Connection = connection;
@@ -232,7 +231,7 @@ namespace ValdaRix.Viewer.Database
                         try
                         {
                             va = new ColumnValidationInfo();
-                            va.TableName = table_name;
+                            va.TableName = tablename;
                             va.Columname = reader["Field"].ToString();
                             // The Type column holds text such as "varchar(64)" or "int(11)
                             // unsigned". GetSQLType splits it into a name and the first number.
@@ -249,7 +248,7 @@ namespace ValdaRix.Viewer.Database
                         }
                         catch (Exception e)
                         {
-                            Console.WriteLine("InitializeValidationTable: [{0}] = {1}", table_name, e.Message);
+                            Console.WriteLine("InitializeValidationTable: [{0}] = {1}", tablename, e.Message);
                         }
                     }
                 }
@@ -265,21 +264,18 @@ namespace ValdaRix.Viewer.Database
         /// </summary>
         public DataSet GetTableSchema(tabletype tt)
         {           
-            string selectXXtring = "";
             string table_name = "";
             string selectSQL = "";
-            DataSet ds = null;           
-            ds = new DataSet();            
+            DataSet ds = new DataSet();
             switch (tt)
             {
                 case tabletype.IMAGE:
                     table_name = _imageTableName;
-                    selectXXtring = ImageSelectString;
                     // Every primary-key column is required to be NULL. Because primary-key columns
                     // cannot be NULL in MySQL, the query returns no rows but still carries the
                     // column schema. For keys PatientID and SeriesUID this gives "... WHERE
                     // PatientID is NULL AND SeriesUID is NULL".
-                    selectSQL = selectXXtring + " WHERE ";
+                    selectSQL = ImageSelectString + " WHERE ";
                     for (int ix = 0; ix < imageTableKeys.Count; ix++)
                     {
                         // Key names are appended without backtick quoting, unlike the column names
@@ -295,8 +291,7 @@ namespace ValdaRix.Viewer.Database
                     break;
                 case tabletype.SERIES:
                     table_name = _seriesTableName;
-                    selectXXtring = SeriesSelectString;
-                    selectSQL = selectXXtring + " WHERE ";
+                    selectSQL = SeriesSelectString + " WHERE ";
                     for (int ix = 0; ix < seriesTableKeys.Count; ix++)
                     {
                         selectSQL += seriesTableKeys[ix];
@@ -609,8 +604,8 @@ namespace ValdaRix.Viewer.Database
         private string _typeName;
         private int _maxlength;
         private bool _canBeNull;
-        private Regex _r1;
-        private Regex _r2;
+        private Regex _typeNameRegex;
+        private Regex _numberRegex;
 
         public bool CanBeNull
         {
@@ -678,8 +673,8 @@ namespace ValdaRix.Viewer.Database
         /// match wins. Where one name is a prefix of another, the one listed first is the one
         /// reported.
         /// </summary>
-        private string _expression1 = "TINYINT|SMALLINT|MEDIUMINT|INT|BIGINT|FLOAT|DOUBLE|DECIMAL|NUMERIC|DATETIME|DATE|TIMESTAMP|TIME|YEAR|CHAR|VARCHAR|TINYBLOB|TINYTEXT|BLOB|TEXT|MEDIUMBLOB|MEDIUMTEXT|LONGBLOB|LONGTEXT";
-        private string _expression2 = "[0-9]+";
+        private string _typeNameExpression = "TINYINT|SMALLINT|MEDIUMINT|INT|BIGINT|FLOAT|DOUBLE|DECIMAL|NUMERIC|DATETIME|DATE|TIMESTAMP|TIME|YEAR|CHAR|VARCHAR|TINYBLOB|TINYTEXT|BLOB|TEXT|MEDIUMBLOB|MEDIUMTEXT|LONGBLOB|LONGTEXT";
+        private string _numberExpression = "[0-9]+";
 
         public ColumnValidationInfo()
         {
@@ -708,8 +703,8 @@ namespace ValdaRix.Viewer.Database
             _DataSize.Add("TEXT", 65535);
             _DataSize.Add("MEDIUMBLOB", 16777215);
             _DataSize.Add("MEDIUMTEXT", 16777215);
-            _r1 = new Regex(_expression1);
-            _r2 = new Regex(_expression2);
+            _typeNameRegex = new Regex(_typeNameExpression);
+            _numberRegex = new Regex(_numberExpression);
         }
 
         /// <summary>
@@ -737,25 +732,21 @@ namespace ValdaRix.Viewer.Database
         public MySqlDataType GetSQLType(string strType)
         {
             MySqlDataType type = new MySqlDataType();
-            string name = "";
-            string m = "";
-            string name2 = strType.ToUpper();
-            Match match1 = _r1.Match(name2);
-            if (match1.Success)
+            string upperType = strType.ToUpper();
+            Match nameMatch = _typeNameRegex.Match(upperType);
+            if (nameMatch.Success)
             {
                 // Matching runs on the upper-cased text, but the name is cut from the original
                 // string at the same position, so its case follows the database. For example,
                 // "varchar(64)" gives "varchar".
-                name = strType.Substring(match1.Index, match1.Length);
-                type.Name = name;
+                type.Name = strType.Substring(nameMatch.Index, nameMatch.Length);
             }
-            Match match2 = _r2.Match(name2);
+            Match numberMatch = _numberRegex.Match(upperType);
             // Takes the first run of digits anywhere in the string. "decimal(10,2)" gives M = 10,
             // and "int(11) unsigned" gives 11.
-            if (match2.Success)
+            if (numberMatch.Success)
             {
-                m = strType.Substring(match2.Index, match2.Length);
-                type.M = Convert.ToInt32(m);
+                type.M = Convert.ToInt32(strType.Substring(numberMatch.Index, numberMatch.Length));
             }
             return type;
         }
