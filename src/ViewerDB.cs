@@ -444,7 +444,7 @@ namespace ValdaRix.Viewer.Database
         {
             bool ok = true;
             String tableName = null;
-            List<string> imageNames;
+            List<string> columnNames;
             String sqlInsertString = "";
             DataTable schema = null;
             DataSet mySchema = new DataSet();
@@ -462,7 +462,7 @@ namespace ValdaRix.Viewer.Database
                 switch (tt)
                 {
                     case tabletype.IMAGE:
-                        imageNames = vdbConfigMgr.imageNames;
+                        columnNames = vdbConfigMgr.imageNames;
                         tableName = vdbConfigMgr.ImageTableName;
                         sqlInsertString = vdbConfigMgr.ImageInsertString;
                         // The cached schema is cloned so the row added here never lands in the
@@ -471,7 +471,7 @@ namespace ValdaRix.Viewer.Database
                         mySchema = vdbConfigMgr.ImageTableSchema.Clone();
                         break;
                     case tabletype.SERIES:
-                        imageNames = vdbConfigMgr.seriesNames;
+                        columnNames = vdbConfigMgr.seriesNames;
                         tableName = vdbConfigMgr.SeriesTableName;
                         sqlInsertString = vdbConfigMgr.SeriesInsertString;
                         mySchema = vdbConfigMgr.SeriesTableSchema.Clone();
@@ -509,43 +509,42 @@ namespace ValdaRix.Viewer.Database
 
                         schema = mySchema.Tables[0];
 
-                        DataRow row = null;
-                        row = schema.NewRow();
+                        DataRow row = schema.NewRow();
 
-                        for (int k = 0; k < imageNames.Count; k++)
+                        for (int k = 0; k < columnNames.Count; k++)
                         {
-                            String dicomIconName = imageNames[k];
-                            String imageName = "";
+                            String columnName = columnNames[k];
+                            String columnValue = "";
                             DicomAttribute at = null;
                             try
                             {
                                 //Special case for Series table: Get StudyInstanceUID of the parent
-                                if (tt == tabletype.SERIES && dicomIconName.CompareTo("ReferencedStudyComponent") == 0)
+                                if (tt == tabletype.SERIES && columnName.CompareTo("ReferencedStudyComponent") == 0)
                                 {
                                     at = img.Attr("StudyInstanceUID");
                                 }
                                 else
                                 {
-                                    at = img.Attr(dicomIconName);
+                                    at = img.Attr(columnName);
                                 }
 
-                                imageName = MasterDicomDictionary.GetAttrAsString(at);
+                                columnValue = MasterDicomDictionary.GetAttrAsString(at);
 
                             }
                             catch (Exception)
                             {
                             }
-                            if (imageName != null && imageName.Length > 0)
+                            if (columnValue != null && columnValue.Length > 0)
                             {
-                                int maxLength = vdbConfigMgr.GetColumnMaxLength(tableName, dicomIconName);
+                                int maxLength = vdbConfigMgr.GetColumnMaxLength(tableName, columnName);
                                 // Values longer than the column are cut to fit, e.g. a
                                 // 70-character value for a 64-character column keeps its first 64
                                 // characters.
-                                if (imageName.Length > maxLength)
+                                if (columnValue.Length > maxLength)
                                 {
-                                    imageName = imageName.Remove(maxLength);
+                                    columnValue = columnValue.Remove(maxLength);
                                 }
-                                row[dicomIconName] = imageName;
+                                row[columnName] = columnValue;
                             }
                         }
                         schema.Rows.Add(row);
