@@ -611,8 +611,8 @@ namespace ValdaRix.Viewer.Database
                                     String SSUID = reader["StudyInstanceUID"].ToString();
                                     String SRUID = reader["SeriesInstanceUID"].ToString();
                                     String iUID = reader["SOPInstanceUID"].ToString();
-                                    ImageFileName i = new ImageFileName(basePath, SSUID, SRUID, iUID, Suffix);
-                                    Names.Add(i);
+                                    ImageFileName fileName = new ImageFileName(basePath, SSUID, SRUID, iUID, Suffix);
+                                    Names.Add(fileName);
                                 }
                             }
                             catch (Exception _e)
@@ -1040,7 +1040,7 @@ namespace ValdaRix.Viewer.Database
                             {
                                 // Presentation states are kept only as data sets tagged with their
                                 // file path, never loaded as images.
-                                if (reader["SOPClassUID"].ToString().CompareTo(DicomUIDs.SOPClasses.GrayscaleSoftcopyPresentationState.ToString()) == 0)
+                                if (reader["SOPClassUID"].ToString().CompareTo(DicomUIDs.SOPClasses.GrayscaleSoftcopyPresentationState) == 0)
                                 {
                                     DicomDataSet dataSet = new DicomDataSet();
                                     // Validation is turned off so values read from the database
@@ -1062,43 +1062,43 @@ namespace ValdaRix.Viewer.Database
                                     {
                                         dataSet.Add(0x0008, 0x0031, reader["SeriesTime"]);
                                     }
-                                    ImageFileName img = new ImageFileName(BaseDir, dataSet.StudyUID, dataSet.SeriesUID, dataSet.InstanceUID, Suffix);
-                                    dataSet.Tag = img.ToString();
+                                    ImageFileName fileName = new ImageFileName(BaseDir, dataSet.StudyUID, dataSet.SeriesUID, dataSet.InstanceUID, Suffix);
+                                    dataSet.Tag = fileName.ToString();
                                     GSPCollection.Add(dataSet);
                                 }
                                 else
                                 {
-                                    RALNEZODicomImage dataSet = new RALNEZODicomImage();
-                                    dataSet.DataSet.ValidationTypes = ValidationTypes.None;
-                                    dataSet.StudyUID = reader["StudyInstanceUID"].ToString();
-                                    dataSet.SeriesUID = reader["SeriesInstanceUID"].ToString();
-                                    dataSet.InstanceUID = reader["SOPInstanceUID"].ToString();
-                                    dataSet.DataSet.Add(0x0020, 0x0013, reader["InstanceNumber"]);
-                                    dataSet.DataSet.Add(0x0008, 0x103E, reader["SeriesDescription"]);
-                                    dataSet.DataSet.Add(0x0020, 0x0011, reader["SeriesNumber"]);
+                                    RALNEZODicomImage image = new RALNEZODicomImage();
+                                    image.DataSet.ValidationTypes = ValidationTypes.None;
+                                    image.StudyUID = reader["StudyInstanceUID"].ToString();
+                                    image.SeriesUID = reader["SeriesInstanceUID"].ToString();
+                                    image.InstanceUID = reader["SOPInstanceUID"].ToString();
+                                    image.DataSet.Add(0x0020, 0x0013, reader["InstanceNumber"]);
+                                    image.DataSet.Add(0x0008, 0x103E, reader["SeriesDescription"]);
+                                    image.DataSet.Add(0x0020, 0x0011, reader["SeriesNumber"]);
                                     if (reader["SeriesDate"].ToString() != "")
                                     {
-                                        dataSet.DataSet.Add(0x0008, 0x0021, reader["SeriesDate"]);
+                                        image.DataSet.Add(0x0008, 0x0021, reader["SeriesDate"]);
                                     }
                                     if (reader["SeriesTime"].ToString() != "")
                                     {
-                                        dataSet.DataSet.Add(0x0008, 0x0031, reader["SeriesTime"]);
+                                        image.DataSet.Add(0x0008, 0x0031, reader["SeriesTime"]);
                                     }
                                     // Position and orientation are added only for images and only
                                     // when present; presentation states never carry them.
                                     if (reader["ImagePositionPatient"].ToString() != "")
                                     {
-                                        dataSet.DataSet.Add(0x0020, 0x0032, reader["ImagePositionPatient"]);
+                                        image.DataSet.Add(0x0020, 0x0032, reader["ImagePositionPatient"]);
                                     }
                                     if (reader["ImageOrientationPatient"].ToString() != "")
                                     {
-                                        dataSet.DataSet.Add(0x0020, 0x0037, reader["ImageOrientationPatient"]);
+                                        image.DataSet.Add(0x0020, 0x0037, reader["ImageOrientationPatient"]);
                                     }
-                                    ImageFileName img = new ImageFileName(BaseDir, dataSet.StudyUID, dataSet.SeriesUID, dataSet.InstanceUID, Suffix);
+                                    ImageFileName fileName = new ImageFileName(BaseDir, image.StudyUID, image.SeriesUID, image.InstanceUID, Suffix);
                                     // The image keeps only its expected file path; no pixel data
                                     // is loaded here.
-                                    dataSet.InstancePath = img.ToString();
-                                    ImageCollection.Add(dataSet);
+                                    image.InstancePath = fileName.ToString();
+                                    ImageCollection.Add(image);
                                 }
                             }
                         }
