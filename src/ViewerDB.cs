@@ -647,10 +647,8 @@ namespace ValdaRix.Viewer.Database
                     conn.ConnectionString = _connectionstring;
                     conn.Open();
 
-                    string sql = Sql;
-
                     DbCommand cmd = factory.CreateCommand();
-                    cmd.CommandText = sql;
+                    cmd.CommandText = Sql;
                     cmd.Connection = conn;
                     DbDataReader reader = cmd.ExecuteReader();
                     if (reader.HasRows == true)
@@ -850,7 +848,7 @@ namespace ValdaRix.Viewer.Database
                     conn.ConnectionString = _connectionstring;
                     conn.Open();
 
-                    string sql = string.Format("SELECT * FROM CubeDICOMEntity WHERE Active=1 AND IsDefault=1");
+                    string sql = "SELECT * FROM CubeDICOMEntity WHERE Active=1 AND IsDefault=1";
 
                     DbCommand cmd = factory.CreateCommand();
                     cmd.CommandText = sql;
@@ -859,30 +857,28 @@ namespace ValdaRix.Viewer.Database
                     // Only the first matching row is used if several are marked default.
                     if (reader.HasRows && reader.Read())
                     {
-                        dicom_entity dicomEntity = ent;
-
-                        dicomEntity.DicomEntityID = Convert.ToInt32(reader["DICOMEntityID"]);
-                        dicomEntity.AETitle = reader["AETitle"].ToString();
-                        dicomEntity.Port = Convert.ToInt32(reader["Port"]);
-                        dicomEntity.Description = reader["Description"].ToString();
+                        ent.DicomEntityID = Convert.ToInt32(reader["DICOMEntityID"]);
+                        ent.AETitle = reader["AETitle"].ToString();
+                        ent.Port = Convert.ToInt32(reader["Port"]);
+                        ent.Description = reader["Description"].ToString();
                         // Flag columns are stored as integers; only the value 1 counts as true.
                         int val = Convert.ToInt32(reader["StudyCompleteMsg"]);
                         if (val == 1)
                         {
-                            dicomEntity.StudyCompleteMsg = true;
+                            ent.StudyCompleteMsg = true;
                         }
                         val = Convert.ToInt32(reader["AllowQueryRetrieve"]);
                         if (val == 1)
                         {
-                            dicomEntity.AllowQueryRetrieve = true;
+                            ent.AllowQueryRetrieve = true;
                         }
                         val = Convert.ToInt32(reader["IsDefault"]);
                         if (val == 1)
                         {
-                            dicomEntity.IsDefault = true;
+                            ent.IsDefault = true;
                         }
-                        dicomEntity.InactiveInterval = Convert.ToInt32(reader["InactiveInterval"]);
-                        dicomEntity.StudyCompleteQueue = reader["StudyCompleteQueue"].ToString();
+                        ent.InactiveInterval = Convert.ToInt32(reader["InactiveInterval"]);
+                        ent.StudyCompleteQueue = reader["StudyCompleteQueue"].ToString();
                         retval = true;
                     }
 
@@ -909,7 +905,7 @@ namespace ValdaRix.Viewer.Database
                     conn.ConnectionString = _connectionstring;
                     conn.Open();
 
-                    string sql = string.Format("SELECT * FROM CubeDICOMEntity WHERE Active=1");
+                    string sql = "SELECT * FROM CubeDICOMEntity WHERE Active=1";
 
                     DbCommand cmd = factory.CreateCommand();
                     cmd.CommandText = sql;
